@@ -16,37 +16,96 @@ public class Harness : IDisposable
     private readonly TextWriter console = Console.Out;
     private readonly string folder = Path.Combine(Path.GetTempPath(), "cardgame-tests-" + Guid.NewGuid().ToString("N"));
 
-    public Harness(string deviceId = "device-1", string prefsFile = null)
+    public Harness(string deviceId = "device-1", string versionFile = null)
     {
-        Restart(deviceId, prefsFile);
+        ResetStatics(typeof(PlayFab.PlayFabBackend));
+        Restart(deviceId, versionFile);
+        Run(0.5f);
     }
 
-    // A new run of the program; PlayerPrefs kept in prefsFile survive it, as on a phone.
-    public void Restart(string deviceId = "device-1", string prefsFile = null)
+    // A new run of the program on a phone (no frame run yet): its PlayerPrefs stay, and so do the PlayFab accounts, which
+    // live on the server.
+    public void Restart(string deviceId = "device-1", string versionFile = null)
     {
         foreach (Assembly assembly in new[] { typeof(AccountDataScript).Assembly, typeof(Scenes).Assembly })
         {
             foreach (Type type in assembly.GetTypes())
             {
-                ResetStatics(type);
+                if (type != typeof(PlayFab.PlayFabBackend))
+                {
+                    ResetStatics(type);
+                }
             }
         }
+        typeof(UnityEngine.Random).GetField("generator", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(7));
         Directory.CreateDirectory(folder);
         Console.SetOut(Output);
-        PlayerPrefs.FilePath = prefsFile ?? PrefsFile;
+        PlayerPrefs.FilePath = Path.Combine(folder, deviceId + ".json");
         SystemInfo.deviceUniqueIdentifier = deviceId;
         Scenes.Start();
-        Run(0.5f);
+        if (versionFile != null)
+        {
+            File.WriteAllText(Path.Combine(folder, "version.json"), versionFile);
+            AccountDataScript.APP_VERSION_CONTROL_URL = new Uri(Path.Combine(folder, "version.json")).AbsoluteUri;
+        }
     }
 
-    public string PrefsFile
+    public void GuestLogin()
     {
-        get { return Path.Combine(folder, "playerprefs.json"); }
+        Run(0.2f);
+        Type("onGuestLoginClicked");
+        Assert.True(RunUntil(() => Active("PanelLobbyObjects") && Label("LabelLevel") != " ", 5));
     }
 
-    public string Folder
+    public void FacebookLogin(string id, string name)
     {
-        get { return folder; }
+        FacebookMainWrapper.UserId = id;
+        FacebookMainWrapper.UserName = name;
+        Run(0.2f);
+        Type("onFacebookLoginClicked");
+        Assert.True(RunUntil(() => Active("PanelLobbyObjects") && Label("LabelLevel") != " ", 5));
+    }
+
+    // Quick game from the lobby, then the 15 s wait until bots fill the empty seats and the game starts.
+    public void StartGame()
+    {
+        Type("onPlayQuickClicked");
+        Assert.True(RunUntil(() => Application.loadedLevelName == "IhaleliGameScreen" && PhotonInGameScript.instance.isGameStarted, 20));
+    }
+
+    // Plays as a user does until the condition holds: the bid given (or a pass when it is too low), the
+    // first trump button, and a card the table shows as legal whenever it is this player's turn.
+    public bool Play(Func<bool> until, float seconds, int bid)
+    {
+        for (float t = 0; t < seconds; t += 0.05f)
+        {
+            if (until())
+            {
+                return true;
+            }
+            if (Active("ContainerIhaleNumbers"))
+            {
+                Type(bid > GameLogicManager.tempMaxIhale ? "IhaleNumber" + bid : "IhaleNumber14");
+            }
+            else if (Active("ContainerKozScreen"))
+            {
+                Type("KozButton1");
+            }
+            else if (GameLogicManager.canThrow)
+            {
+                for (int i = 0; i <= 12; i++)
+                {
+                    int card = GameLogicManager.playerCards[GameLogicManager.PlayerSeatNumber, i];
+                    if (card != -1 && GameLogicManager.CardSpriteObjects[card].color != GameLogicManager.cardDisableColor)
+                    {
+                        Type("Card" + card);
+                        break;
+                    }
+                }
+            }
+            Engine.Step(0.05f);
+        }
+        return until();
     }
 
     private static void ResetStatics(Type type)
