@@ -31,9 +31,11 @@ namespace UnityEngine
         }
 
         // One frame: Start of new behaviours, then actions queued earlier, Update, coroutines and, at
-        // the end of the frame, a pending level load.
+        // the end of the frame, a pending level load. A load asked for between frames (by the host's
+        // commands) belongs to the frame before, so it is done first.
         public static void Step(float seconds)
         {
+            LoadPendingLevel();
             frameCount++;
             time += seconds;
             Time.deltaTime = seconds;
@@ -82,13 +84,7 @@ namespace UnityEngine
                 }
             }
             keysUp = new HashSet<KeyCode>();
-
-            if (pendingLevel != null)
-            {
-                string level = pendingLevel;
-                pendingLevel = null;
-                LoadNow(level);
-            }
+            LoadPendingLevel();
         }
 
         // Queues an action for the next frame: the stand-ins of online services answer this way.
@@ -134,8 +130,14 @@ namespace UnityEngine
             return found;
         }
 
-        private static void LoadNow(string level)
+        private static void LoadPendingLevel()
         {
+            if (pendingLevel == null)
+            {
+                return;
+            }
+            string level = pendingLevel;
+            pendingLevel = null;
             foreach (GameObject go in LiveObjects())
             {
                 if (!go.transform.root.gameObject.keptOnLoad)
