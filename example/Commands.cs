@@ -69,7 +69,9 @@ public static class Commands
             if (go.activeInHierarchy)
             {
                 UILabel label = (UILabel)go.GetComponent(typeof(UILabel));
-                Console.WriteLine(label != null ? go.name + ": " + label.text : go.name);
+                UIWidget widget = (UIWidget)go.GetComponent(typeof(UIWidget));
+                string dimmed = widget != null && widget.color != Color.white ? " (dimmed)" : "";
+                Console.WriteLine(label != null ? go.name + ": " + label.text : go.name + dimmed);
             }
         }
     }

@@ -87,6 +87,7 @@ public class LobbyDataLoaderScript : MonoBehaviour {
 			// as "Ali A.".
 			string[] names = AccountDataScript.FBOOK_NAME.Split(' ');
 			DisplayName = names[0]+" "+ names[names.Length-1].Substring(0,1).ToString()+".";			
+			StartCoroutine(LoadProfileImageTexture(AccountDataScript.FBOOK_PROFILE_PIC_URL));
 		}
 		else
 		{

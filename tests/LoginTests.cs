@@ -50,6 +50,8 @@ public class LoginTests
             game.FacebookLogin("1001", "Ali Veli Can");
             Assert.Equal("Ali C.", game.Label("LabelUsername"));
             Assert.True(game.Active("ButtonLogoutFacebook"));
+            game.Run(0.1f);
+            Assert.NotNull(((UITexture)game.Object("TextureProfilePicture").GetComponent(typeof(UITexture))).mainTexture);
             game.Restart();
             FacebookMainWrapper.UserId = "1001";
             Assert.True(game.RunUntil(() => game.Active("PanelLobbyObjects"), 5));

@@ -4,6 +4,7 @@
 // stand-in maps back to that user, and answers on a later frame. With no user set, login fails.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class FacebookMainWrapper
@@ -50,7 +51,8 @@ public class FacebookMainWrapper
             Debug.Log("Facebook: not signed in, no profile picture");
             return;
         }
-        string url = "https://graph.facebook.com/" + Uri.EscapeDataString(signedInId) + "/picture";
+        // Every user's picture is the same blank placeholder, shipped beside the program.
+        string url = new Uri(Path.Combine(AppContext.BaseDirectory, "profile-picture.png")).AbsoluteUri;
         Engine.Post(() => FacebookMainCallback.RaiseGetMyProfilePictureSuccess(url));
     }
 

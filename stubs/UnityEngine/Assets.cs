@@ -168,7 +168,7 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        private static string path = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt";
+        private static string path = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.json";
         private static Dictionary<string, string> values = null;
 
         // The file the preferences are kept in (from PLAYERPREFS_FILE when set); read again when changed.
