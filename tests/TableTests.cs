@@ -101,6 +101,38 @@ public class TableTests
         return -1;
     }
 
+    private static int DimmedCard()
+    {
+        for (int i = 0; i <= 12; i++)
+        {
+            int card = GameLogicManager.playerCards[0, i];
+            if (card != -1 && GameLogicManager.CardSpriteObjects[card].color == GameLogicManager.cardDisableColor)
+            {
+                return card;
+            }
+        }
+        return -1;
+    }
+
+    [Fact]
+    public void IllegalCardIsRefusedAndFlashes()
+    {
+        using (Harness game = new Harness())
+        {
+            game.GuestLogin();
+            game.StartGame();
+            Assert.True(game.Play(() => GameLogicManager.canThrow && DimmedCard() != -1, 200, 13));
+            int card = DimmedCard();
+            game.Type("Card" + card);
+            Assert.True(GameLogicManager.canThrow);
+            Assert.Equal(-1, System.Array.IndexOf(GameLogicManager.cardsOnDeskID, card));
+            game.Run(0.15f);
+            Assert.True(GameLogicManager.CardSpriteObjects[card].alpha < 1);
+            game.Run(0.5f);
+            Assert.Equal(1f, GameLogicManager.CardSpriteObjects[card].alpha);
+        }
+    }
+
     [Fact]
     public void RemotePlayerIsSeatedAndOneWhoLeavesMidGameIsReplacedByABot()
     {

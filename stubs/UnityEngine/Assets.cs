@@ -15,15 +15,11 @@ namespace UnityEngine
     {
     }
 
+    // A blank placeholder: no image is held.
     public class Texture2D : Texture
     {
-        public int width;
-        public int height;
-
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -60,12 +56,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public int timesPlayed;
-
-        // There is no sound device: a play is only counted.
+        // There is no sound device: nothing is played.
         public void Play()
         {
-            timesPlayed++;
         }
     }
 

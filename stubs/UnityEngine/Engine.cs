@@ -15,7 +15,7 @@ namespace UnityEngine
         public static bool QuitRequested = false;
         // Exceptions thrown by scripts, counted as Unity logs them and goes on.
         public static int Errors = 0;
-        public static int frameCount = 0;
+        internal static int frameCount = 0;
         internal static double time = 0;
         internal static List<GameObject> objects = new List<GameObject>();
         private static List<Action> posted = new List<Action>();
