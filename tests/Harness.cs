@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -8,8 +7,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Runs the game as the example joins it: a fresh start (every static as at process start), the scene
-// table, frames of engine time, typed commands; what the host prints is kept for the test to read.
+// Runs the game as the example joins it: a fresh start (every static as at process start, the PlayFab
+// backend's accounts only on a new Harness), the scene table, frames of engine time, typed commands; what
+// the host prints is kept for the test to read.
 public class Harness : IDisposable
 {
     public readonly StringWriter Output = new StringWriter();
@@ -23,8 +23,8 @@ public class Harness : IDisposable
         Run(0.5f);
     }
 
-    // A new run of the program on a phone (no frame run yet): its PlayerPrefs stay, and so do the PlayFab accounts, which
-    // live on the server.
+    // A new run of the program on a phone (no frame run yet): its PlayerPrefs stay, and so do the PlayFab
+    // accounts, which live on the server.
     public void Restart(string deviceId = "device-1", string versionFile = null)
     {
         foreach (Assembly assembly in new[] { typeof(AccountDataScript).Assembly, typeof(Scenes).Assembly })

@@ -33,7 +33,7 @@ public class LobbyTests
             game.Type("onTop10Openned");
             Assert.True(game.Active("PanelTop10"));
             game.Run(0.5f);
-            Assert.Equal("1.Misafir_" + guest.Substring(12), game.Label("LabelName1"));
+            Assert.Equal("1.Misafir_" + guest.Substring(guest.Length - 4), game.Label("LabelName1"));
             Assert.Equal(900.ToString("N0"), game.Label("LabelValue1"));
             Assert.StartsWith("2.Misafir_", game.Label("LabelName2"));
             Assert.Equal(800.ToString("N0"), game.Label("LabelValue2"));
