@@ -113,14 +113,14 @@ public class LoginTests
             game.Run(1);
             game.GuestLogin();
             game.Type("onLinkWithFacebookClicked");
-            Assert.True(game.RunUntil(() => game.Label("LabelStatus") != null && game.Label("LabelStatus").Contains("Bu cihaz başka bir Facebook hesabı ile bağlı"), 5));
+            Assert.True(game.RunUntil(() => game.Label("LabelStatus") != null && game.Label("LabelStatus").Contains("Bu Facebook hesabı başka bir cihaz ile bağlı"), 5));
             Assert.True(game.Active("ButtonGuestLogin"));
 
             game.Restart("device-2");
             game.FacebookLogin("4004", "Ece Tan");
             FacebookMainWrapper.UserId = "5005";
             game.Type("onLinkWithFacebookClicked");
-            Assert.True(game.RunUntil(() => game.Label("LabelStatus") != null && game.Label("LabelStatus").Contains("Bu Facebook hesabı başka bir cihaz ile bağlı"), 5));
+            Assert.True(game.RunUntil(() => game.Label("LabelStatus") != null && game.Label("LabelStatus").Contains("Bu cihaz başka bir Facebook hesabı ile bağlı"), 5));
         }
     }
 

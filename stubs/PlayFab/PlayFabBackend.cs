@@ -56,11 +56,11 @@ namespace PlayFab
             Account owner;
             if (accountOfLogin.TryGetValue("Facebook:" + facebookId, out owner) && owner != account)
             {
-                throw new Failure(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This Facebook user is already linked to another player");
+                throw new Failure(PlayFabErrorCode.AccountAlreadyLinked, "This Facebook user is already linked to another player");
             }
             if (account.FacebookId != null && account.FacebookId != facebookId)
             {
-                throw new Failure(PlayFabErrorCode.AccountAlreadyLinked, "This player is already linked to another Facebook user");
+                throw new Failure(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This player is already linked to another Facebook user");
             }
             account.FacebookId = facebookId;
             accountOfLogin["Facebook:" + facebookId] = account;
