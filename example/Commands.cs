@@ -70,7 +70,9 @@ public static class Commands
             {
                 UILabel label = (UILabel)go.GetComponent(typeof(UILabel));
                 UIWidget widget = (UIWidget)go.GetComponent(typeof(UIWidget));
+                UIButton button = (UIButton)go.GetComponent(typeof(UIButton));
                 string dimmed = widget != null && widget.color != Color.white ? " (dimmed)" : "";
+                dimmed += button != null && !button.isEnabled ? " (disabled)" : "";
                 Console.WriteLine(label != null ? go.name + ": " + label.text : go.name + dimmed);
             }
         }

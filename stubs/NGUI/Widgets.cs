@@ -48,8 +48,22 @@ public class UITexture : UIWidget
 
 public class UIButton : MonoBehaviour
 {
-    // A disabled button takes no click.
-    public bool isEnabled = true;
+    private bool enabledState = true;
+
+    // A disabled button takes no click; enabling it gives its widget the normal colour back.
+    public bool isEnabled
+    {
+        get { return enabledState; }
+        set
+        {
+            enabledState = value;
+            UIWidget widget = value ? (UIWidget)gameObject.GetComponent(typeof(UIWidget)) : null;
+            if (widget != null)
+            {
+                widget.alpha = 1;
+            }
+        }
+    }
     public string normalSprite;
 }
 
