@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Runs the game as the example joins it: a fresh start (every static as at process start, the PlayFab
-// backend's accounts only on a new Harness), the scene table, frames of engine time, typed commands; what
+// backend's accounts read back from its file, new on a new Harness), the scene table, frames of engine time, typed commands; what
 // the host prints is kept for the test to read.
 public class Harness : IDisposable
 {
@@ -18,29 +18,26 @@ public class Harness : IDisposable
 
     public Harness(string deviceId = "device-1", string versionFile = null)
     {
-        ResetStatics(typeof(PlayFab.PlayFabBackend));
         Restart(deviceId, versionFile);
         Run(0.5f);
     }
 
     // A new run of the program on a phone (no frame run yet): its PlayerPrefs stay, and so do the PlayFab
-    // accounts, which live on the server.
+    // accounts, kept in the backend's file.
     public void Restart(string deviceId = "device-1", string versionFile = null)
     {
         foreach (Assembly assembly in new[] { typeof(AccountDataScript).Assembly, typeof(Scenes).Assembly })
         {
             foreach (Type type in assembly.GetTypes())
             {
-                if (type != typeof(PlayFab.PlayFabBackend))
-                {
-                    ResetStatics(type);
-                }
+                ResetStatics(type);
             }
         }
         typeof(UnityEngine.Random).GetField("generator", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(7));
         Directory.CreateDirectory(folder);
         Console.SetOut(Output);
         PlayerPrefs.FilePath = Path.Combine(folder, deviceId + ".json");
+        PlayFab.PlayFabBackend.FilePath = Path.Combine(folder, "playfab-backend.json");
         SystemInfo.deviceUniqueIdentifier = deviceId;
         Scenes.Start();
         if (versionFile != null)

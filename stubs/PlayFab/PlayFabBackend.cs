@@ -1,10 +1,12 @@
 // Stand-in for the PlayFab backend: the title's server side, which is not rebuilt here. This plain in-process
-// stand-in does the real work with what it is given: player accounts live in memory for the run, found by
-// device id or by the Facebook user behind an access token (asked of the Facebook stand-in), with the title's
-// virtual currency "BC", user data, statistics, display names and leaderboards.
+// stand-in does the real work with what it is given: player accounts, kept in a JSON file from one start to
+// the next, found by device id or by the Facebook user behind an access token (asked of the Facebook
+// stand-in), with the title's virtual currency "BC", user data, statistics, display names and leaderboards.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using PlayFab.ClientModels;
 
 namespace PlayFab
@@ -27,6 +29,7 @@ namespace PlayFab
         private class Account
         {
             public string PlayFabId;
+            public List<string> Logins = new List<string>(); // "Android:id", "IOS:id", "Facebook:id"
             public string FacebookId;
             public string DisplayName;
             public Dictionary<string, int> VirtualCurrency = new Dictionary<string, int>();
@@ -34,9 +37,24 @@ namespace PlayFab
             public Dictionary<string, int> Statistics = new Dictionary<string, int>();
         }
 
-        private static List<Account> accounts = new List<Account>(); // in creation order
-        private static Dictionary<string, Account> accountOfLogin = new Dictionary<string, Account>(); // "Android:id", "IOS:id", "Facebook:id"
+        private static readonly JsonSerializerOptions fileFormat = new JsonSerializerOptions { IncludeFields = true };
+        private static string path = Environment.GetEnvironmentVariable("PLAYFAB_BACKEND_FILE") ?? "playfab-backend.json";
+        private static List<Account> accounts = null; // in creation order; read from the file at first use
+        private static Dictionary<string, Account> accountOfLogin;
         private static Dictionary<string, Account> accountOfSession = new Dictionary<string, Account>();
+
+        // Host API: the file the accounts are kept in (from PLAYFAB_BACKEND_FILE when set); read again when
+        // changed; its session tickets end.
+        public static string FilePath
+        {
+            get { return path; }
+            set
+            {
+                path = value;
+                accounts = null;
+                accountOfSession.Clear();
+            }
+        }
 
         internal static LoginResult LoginWithDevice(string platform, string deviceId, bool createAccount)
         {
@@ -54,7 +72,7 @@ namespace PlayFab
             Account account = Caller(ticket);
             string facebookId = FacebookUser(request.AccessToken);
             Account owner;
-            if (accountOfLogin.TryGetValue("Facebook:" + facebookId, out owner) && owner != account)
+            if (Logins().TryGetValue("Facebook:" + facebookId, out owner) && owner != account)
             {
                 throw new Failure(PlayFabErrorCode.AccountAlreadyLinked, "This Facebook user is already linked to another player");
             }
@@ -63,7 +81,12 @@ namespace PlayFab
                 throw new Failure(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "This player is already linked to another Facebook user");
             }
             account.FacebookId = facebookId;
+            if (!account.Logins.Contains("Facebook:" + facebookId))
+            {
+                account.Logins.Add("Facebook:" + facebookId);
+            }
             accountOfLogin["Facebook:" + facebookId] = account;
+            Save();
             return new LinkFacebookAccountResult();
         }
 
@@ -79,6 +102,7 @@ namespace PlayFab
             int balance;
             account.VirtualCurrency.TryGetValue(currency, out balance);
             account.VirtualCurrency[currency] = balance + change;
+            Save();
             return new ModifyUserVirtualCurrencyResult { Balance = account.VirtualCurrency[currency] };
         }
 
@@ -103,6 +127,7 @@ namespace PlayFab
                     account.Data[pair.Key] = pair.Value;
                 }
             }
+            Save();
             return new UpdateUserDataResult();
         }
 
@@ -110,6 +135,7 @@ namespace PlayFab
         {
             Account account = Caller(ticket);
             account.DisplayName = request.DisplayName;
+            Save();
             return new UpdateUserTitleDisplayNameResult { DisplayName = account.DisplayName };
         }
 
@@ -123,6 +149,7 @@ namespace PlayFab
                     account.Statistics[pair.Key] = pair.Value;
                 }
             }
+            Save();
             return new UpdateUserStatisticsResult();
         }
 
@@ -160,7 +187,7 @@ namespace PlayFab
         private static LoginResult Login(string login, bool createAccount, string facebookId)
         {
             Account account;
-            if (!accountOfLogin.TryGetValue(login, out account))
+            if (!Logins().TryGetValue(login, out account))
             {
                 if (!createAccount)
                 {
@@ -168,12 +195,40 @@ namespace PlayFab
                 }
                 account = new Account { PlayFabId = NewPlayFabId(), FacebookId = facebookId };
                 account.VirtualCurrency["BC"] = InitialDeposit;
+                account.Logins.Add(login);
                 accounts.Add(account);
                 accountOfLogin[login] = account;
+                Save();
             }
             string ticket = account.PlayFabId + "-" + Guid.NewGuid().ToString("N").ToUpperInvariant();
             accountOfSession[ticket] = account;
             return new LoginResult { SessionTicket = ticket, PlayFabId = account.PlayFabId };
+        }
+
+        // The accounts by login, read from the file at first use. Session tickets are not kept in it: each start
+        // logs in again.
+        private static Dictionary<string, Account> Logins()
+        {
+            if (accounts == null)
+            {
+                accounts = File.Exists(path)
+                    ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(path), fileFormat)
+                    : new List<Account>();
+                accountOfLogin = new Dictionary<string, Account>();
+                foreach (Account account in accounts)
+                {
+                    foreach (string login in account.Logins)
+                    {
+                        accountOfLogin[login] = account;
+                    }
+                }
+            }
+            return accountOfLogin;
+        }
+
+        private static void Save()
+        {
+            File.WriteAllText(path, JsonSerializer.Serialize(accounts, fileFormat));
         }
 
         private static Account Caller(string ticket)
