@@ -8,8 +8,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Runs the game as the example joins it: a fresh start (every static as at process start, the PlayFab
-// backend's accounts read back from its file, new on a new Harness), the scene table, frames of engine time, typed commands; what
-// the host prints is kept for the test to read.
+// backend's accounts read back from its file, new on a new Harness), the scene table, frames of engine time,
+// typed commands; what the host prints is kept for the test to read.
 public class Harness : IDisposable
 {
     public readonly StringWriter Output = new StringWriter();
