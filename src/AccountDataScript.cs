@@ -148,7 +148,7 @@ public class AccountDataScript : MonoBehaviour {
 			return 0.0f;
 		}
 		if (LEVEL == MAX_LEVEL) {
-			return 100.0f;
+			return 1.0f;
 		}
 		int levelRange = LevelXP_Target [LEVEL + 1] - LevelXP_Target [LEVEL];
 		int remainingXp = LevelXP_Target [LEVEL + 1] - XP;

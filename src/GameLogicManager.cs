@@ -837,6 +837,7 @@ public class GameLogicManager : MonoBehaviour
         // maxCards[suit] holds the highest rank of that suit still in anyone's hand. When that
         // card is played, the hands are rescanned. Hands are sorted in descending order, so the
         // first card of the suit in each hand is that hand's highest, and the scan can stop there.
+        // Played slots (-1) are skipped, as -1 / 13 + 1 would read as suit 1.
         int kart_tur = (cardID / 13) + 1;
         if (maxCards[kart_tur] == cardID % 13)
         {
@@ -846,7 +847,7 @@ public class GameLogicManager : MonoBehaviour
             {
                 for (int j = 0; j <= 12; j++)
                 {
-                    if ((playerCards[c, j] / 13) + 1 == kart_tur)
+                    if (playerCards[c, j] != -1 && (playerCards[c, j] / 13) + 1 == kart_tur)
                     {
                         if (playerCards[c, j] % 13 > _maxCard)
                         {
@@ -870,6 +871,7 @@ public class GameLogicManager : MonoBehaviour
         if (row_id != 0)
         {
             CardObjects[cardID].transform.localPosition = new Vector3 (cardStartPos[row_id,0],cardStartPos[row_id,1],0);
+            CardObjects[cardID].transform.localRotation = new Quaternion(0, 0, 0, 1);
             CardObjects[cardID].transform.Rotate(new Vector3(0,0,cardFinishPos[row_id,2]));
             NGUITools.SetActive(CardObjects[cardID], true);
             TweenPosition.Begin(CardObjects[cardID], 0.4f, new Vector3(cardFinishPos[row_id,0],cardFinishPos[row_id,1],0));

@@ -5,9 +5,9 @@ public class Singleton : UnityEngine.MonoBehaviour
     {
         get
         {
-            // Created on first access. The ?? operator tests plain reference null, so a destroyed
-            // instance is not recreated.
-            return instance ?? (instance = new UnityEngine.GameObject("Singleton").AddComponent<Singleton>());
+            // Created on first access, and again once a scene load has destroyed it: the engine's
+            // != treats a destroyed object as null.
+            return instance != null ? instance : (instance = new UnityEngine.GameObject("Singleton").AddComponent<Singleton>());
         }
     }
     public void DoSomeAwesomeStuff()

@@ -5,7 +5,7 @@ public class TrackSceneScript : UnityEngine.MonoBehaviour
     private void Awake()
     {
         // The first instance persists across scenes. A later one disposes the old tracker,
-        // destroys the old component and takes over.
+        // destroys the old object and takes over.
         if (instance == null)
         {
             UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -14,7 +14,7 @@ public class TrackSceneScript : UnityEngine.MonoBehaviour
         else
         {
             instance.googleAnalytics.Dispose();
-            UnityEngine.Object.Destroy(instance);
+            UnityEngine.Object.Destroy(instance.gameObject);
             instance = this;
             UnityEngine.Object.DontDestroyOnLoad(this);
         }

@@ -105,6 +105,28 @@ public class RuleTests
         }
     }
 
+    [Fact]
+    public void HighestCardLeftInASuitIsFoundPastPlayedSlots()
+    {
+        using (Harness game = new Harness())
+        {
+            game.GuestLogin();
+            game.StartGame();
+            for (int seat = 0; seat <= 3; seat++)
+            {
+                for (int i = 0; i <= 12; i++)
+                {
+                    GameLogicManager.playerCards[seat, i] = -1;
+                }
+            }
+            GameLogicManager.playerCards[0, 0] = C(1, 12);
+            GameLogicManager.playerCards[1, 1] = C(1, 11);
+            GameLogicManager.maxCards[1] = 12;
+            GameLogicManager.onCardReceived(new ReceivedCard(0, C(1, 12), 1, 1));
+            Assert.Equal(11, GameLogicManager.maxCards[1]);
+        }
+    }
+
     private static void Say(int seat, int bid)
     {
         GameLogicManager.onIhaleSayReceived(seat, bid);

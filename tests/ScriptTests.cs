@@ -42,7 +42,7 @@ public class ScriptTests
     }
 
     [Fact]
-    public void SingletonIsMadeOnFirstUseAndKept()
+    public void SingletonIsMadeOnFirstUseKeptAndMadeAgainAfterASceneLoad()
     {
         using (Harness game = new Harness())
         {
@@ -51,6 +51,10 @@ public class ScriptTests
             Assert.Equal("Singleton", first.name);
             first.DoSomeAwesomeStuff();
             Assert.Contains("I'm doing awesome stuff", game.Printed);
+            Application.LoadLevel("LoginScreen");
+            game.Run(0.1f);
+            Assert.True(first == null);
+            Assert.True(Singleton.Instance != null);
         }
     }
 
