@@ -882,15 +882,15 @@ public class GameLogicManager : MonoBehaviour
             // seats' cards are first placed at that seat's off-screen start position.
             TweenPosition.Begin(CardObjects[cardID], 0.4f, new Vector3(cardFinishPos[row_id,0],cardFinishPos[row_id,1],0));
             CardSpriteObjects[cardID].color = cardEnableColor;
-            int xxx = 1;
+            int row = 1;
             // Slots 0..5 are the upper row and slots 6..12 are the lower row. Only the row that
             // lost a card is re-laid out.
             if (search_counter >= 6)
             {
-                xxx = 2;
+                row = 2;
             }
 
-            updateCardPositions(xxx);
+            updateCardPositions(row);
 
             NGUITools.SetActive(LoadingSpriteObject, false);
             for (int j = 0; j <= 12; j++)
