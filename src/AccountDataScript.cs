@@ -201,7 +201,7 @@ public class AccountDataScript : MonoBehaviour {
 	public static int getNextLevelXP (int _level) {
 		float diff = 1.5f;
 		float factor = 1.0f;
-		float levelPower = (float)(factor * _level);
+		float levelPower = factor * _level;
 		levelPower = Mathf.Pow (levelPower, diff);
 		float scale = 10.0f;
 		float result = levelPower * scale;

@@ -53,9 +53,8 @@ public class GameHelperScript : MonoBehaviour {
 	 */
 	public static int throwBotCard (int botNumber) {
 		if (GameLogicManager.turnCount == 0) {
-			int maxA = -1, minA = -1;
-			maxA = searchForBigCard (botNumber, false);
-			minA = searchForBigCard (botNumber, true);
+			int maxA = searchForBigCard (botNumber, false);
+			int minA = searchForBigCard (botNumber, true);
 			if (maxA != -1) {
 				return maxA;
 			} 

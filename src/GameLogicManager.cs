@@ -183,13 +183,13 @@ public class GameLogicManager : MonoBehaviour
         {
             curve_points_x = new List<float>();
             curve_points_y = new List<float>();
-            double half_x = (float)GameLogicManager._W / 2f;
+            double half_x = GameLogicManager._W / 2f;
 
             double yScale = -80 * cardScaleX;
             double yOffset = 0;
 
             int p_count = 70;
-            int r_value = (int)((float)(GameLogicManager._W) / (float)p_count);
+            int r_value = (int)(GameLogicManager._W / (float)p_count);
             // Samples half an ellipse across the panel width. The step is W/70 truncated to an
             // int: 640/70 gives 9, so x runs -320..319, about 72 points. Its height is 80 scaled
             // units.
@@ -411,8 +411,7 @@ public class GameLogicManager : MonoBehaviour
     {
         float [] pos = new float[3];
 
-        int order = 0;
-        order = (int)_order;
+        int order = (int)_order;
 
         if (i > 5)
         {
@@ -427,7 +426,7 @@ public class GameLogicManager : MonoBehaviour
         float m = Mathf.Atan2(curve_points_y[order] - curve_points_y[order-1], curve_points_x[order] - curve_points_x[order-1]);
         m = m * 180f / 3.1415926f;
         m = m * -1;
-        pos[2] = (float)m;
+        pos[2] = m;
 
         return pos ;
     }
@@ -468,7 +467,7 @@ public class GameLogicManager : MonoBehaviour
                     int cardID = playerCards[PlayerSeatNumber, i];
                     if (cardID != -1)
                     {
-                        float[] pos = getCardPosition((float)(row_card_pos[0] + xOffset * cardDistance + lastPos), i);
+                        float[] pos = getCardPosition(row_card_pos[0] + xOffset * cardDistance + lastPos, i);
                         Vector3 finPos = cam.InverseTransformPoint(pos[0], pos[1], 0);
                         TweenPosition.Begin(CardObjects[cardID], 0.3f, finPos);
                         TweenRotation2.Begin(CardObjects[cardID], 0.3f, Quaternion.Euler(0, 0, pos[2]));
@@ -501,7 +500,7 @@ public class GameLogicManager : MonoBehaviour
                     int cardID = playerCards[PlayerSeatNumber, i];
                     if (cardID != -1)
                     {
-                        float[] pos = getCardPosition((float)(row_card_pos[0] + xOffset * cardDistance + lastPos), i);
+                        float[] pos = getCardPosition(row_card_pos[0] + xOffset * cardDistance + lastPos, i);
                         Vector3 finPos = cam.InverseTransformPoint(pos[0], pos[1], 0);
                         TweenPosition.Begin(CardObjects[cardID], 0.3f, finPos);
                         TweenRotation2.Begin(CardObjects[cardID], 0.3f, Quaternion.Euler(0, 0, pos[2]));
@@ -524,7 +523,7 @@ public class GameLogicManager : MonoBehaviour
 
                     if (cardID != -1)
                     {
-                        float[] pos = getCardPosition((float)(row_card_pos[0]  + xOffset * cardDistance), i);
+                        float[] pos = getCardPosition(row_card_pos[0]  + xOffset * cardDistance, i);
                         Vector3 finPos = cam.InverseTransformPoint(pos[0], pos[1], 0);
                         TweenPosition.Begin(CardObjects[cardID], 0.3f, finPos);
                         TweenRotation2.Begin(CardObjects[cardID], 0.3f, Quaternion.Euler(0, 0, pos[2]));
@@ -557,7 +556,7 @@ public class GameLogicManager : MonoBehaviour
                     int cardID = playerCards[PlayerSeatNumber, i];
                     if (cardID != -1)
                     {
-                        float[] pos = getCardPosition((float)(row_card_pos[0] + xOffset * cardDistance + lastPos), i);
+                        float[] pos = getCardPosition(row_card_pos[0] + xOffset * cardDistance + lastPos, i);
                         Vector3 finPos = cam.InverseTransformPoint(pos[0], pos[1], 0);
                         TweenPosition.Begin(CardObjects[cardID], 0.3f, finPos);
                         TweenRotation2.Begin(CardObjects[cardID], 0.3f, Quaternion.Euler(0, 0, pos[2]));
@@ -589,7 +588,7 @@ public class GameLogicManager : MonoBehaviour
             CardObjects[cardID].transform.localPosition = Vector3.zero;
             CardObjects[cardID].transform.localPosition = new Vector3(pos[0], pos[1], 0); 
 
-            UIWidget uiWidget = (UIWidget)CardSpriteObjects[cardID].GetComponent<UIWidget>();
+            UIWidget uiWidget = CardSpriteObjects[cardID].GetComponent<UIWidget>();
             uiWidget.depth = i + 10;
 
             CardObjects[cardID].transform.localRotation = new Quaternion(0, 0, 0, 1);
@@ -682,7 +681,7 @@ public class GameLogicManager : MonoBehaviour
 
         for (int i = 0; i < 52; i++)
         {
-            UIEventListener.Get(CardObjects[i]).onClick -= new UIEventListener.VoidDelegate(onCardClicked);
+            UIEventListener.Get(CardObjects[i]).onClick -= onCardClicked;
 
             TweenPosition tp = CardObjects[i].GetComponent<TweenPosition>();
             if (tp != null)
@@ -863,7 +862,7 @@ public class GameLogicManager : MonoBehaviour
         int row_id = PhotonInGameScript.instance.RelativeSeatPlanMap[PlayerSeatNumber,player];
         NGUITools.SetActive(arrows[row_id],false);
         
-        UIWidget uiWidget = (UIWidget)CardSpriteObjects[cardID].GetComponent<UIWidget>();
+        UIWidget uiWidget = CardSpriteObjects[cardID].GetComponent<UIWidget>();
         // Depth 31..34 stacks the trick cards in play order, above the hand cards, which use
         // depths 10..22.
         uiWidget.depth = 30 + turnCount_;
@@ -1395,7 +1394,7 @@ public class GameLogicManager : MonoBehaviour
             if (i == 1)
             {
                 TweenPosition tp = TweenPosition.Begin(CardObjects[cardID], 0.5f, new Vector3(cardStartPos[rel_seat, 0], cardStartPos[rel_seat, 1], 0));
-                EventDelegate.Add(tp.onFinished, new EventDelegate.Callback(finishHand));
+                EventDelegate.Add(tp.onFinished, finishHand);
             }
             else
             {
@@ -1842,7 +1841,7 @@ public class GameLogicManager : MonoBehaviour
 
 			if (isValid == true)
 			{
-                UIEventListener.Get(CardObjects[cardID]).onClick -= new UIEventListener.VoidDelegate(onCardClicked);
+                UIEventListener.Get(CardObjects[cardID]).onClick -= onCardClicked;
                 StopTimer();
 
 				// The slot is sent 1-based. onCardReceived treats 4 as the end of the trick.

@@ -98,8 +98,7 @@ public class LobbyDataLoaderScript : MonoBehaviour {
 		AccountDataScript.LABEL_DISPLAY_NAME=DisplayName;
 		LabelUsername.text = DisplayName;
 
-		ExitGames.Client.Photon.Hashtable props;
-		props = new ExitGames.Client.Photon.Hashtable();
+		ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
 		// The name is pushed as a Photon custom property so other players in the room can show it.
 		props.Add("DisplayName",DisplayName);
 		PhotonNetwork.player.SetCustomProperties(props);

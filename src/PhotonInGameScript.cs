@@ -400,7 +400,7 @@ public class PhotonInGameScript : Photon.MonoBehaviour {
 				
 				string propertyStr = "SEAT"+i+"_BC_COIN";
 				int bcCoinCount = 0;
-				bool isSucceed = int.TryParse(PhotonNetwork.room.customProperties[propertyStr].ToString(), out bcCoinCount);
+				int.TryParse(PhotonNetwork.room.customProperties[propertyStr].ToString(), out bcCoinCount);
 				bcCoinCount -= GameLogicManager.GAME_START_COIN;
 				customProperties.Add(propertyStr, bcCoinCount.ToString());
 				
@@ -645,7 +645,7 @@ public class PhotonInGameScript : Photon.MonoBehaviour {
 	public void SetLevel(int seat_id, string level){
 
 		if(level.Equals("0")){//bot oldugunda
-			LabelLevel[seat_id].text = ((char)32).ToString();
+			LabelLevel[seat_id].text = " ";
 			NGUITools.SetActive(StarSprites[seat_id], false);
 		} else {
 			LabelLevel[seat_id].text = level;
@@ -663,7 +663,7 @@ public class PhotonInGameScript : Photon.MonoBehaviour {
 
 			
 			int bcCoinCount = 0;
-			bool isSucceed = int.TryParse(PhotonNetwork.room.customProperties[propertyStr+"_BC_COIN"].ToString(), out bcCoinCount);
+			int.TryParse(PhotonNetwork.room.customProperties[propertyStr+"_BC_COIN"].ToString(), out bcCoinCount);
 			bcCoinCount += coin;
 
 			string space = PhotonNetwork.room.customProperties[propertyStr+"_DISPLAY_NAME"].ToString() + "\n" + 

@@ -267,7 +267,7 @@ public class PhotonLobbyScript : UnityEngine.MonoBehaviour
         LoadingTimerTick();
         // One tick runs immediately, then the timer repeats every 0.2 s for up to 1000 iterations,
         // about 200 s.
-        vp_Timer.In(0.2f, new vp_Timer.Callback(LoadingTimerTick), 1000);
+        vp_Timer.In(0.2f, LoadingTimerTick, 1000);
     }
     private void LoadingTimerTick()
     {
