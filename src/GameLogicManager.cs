@@ -164,7 +164,7 @@ public class GameLogicManager : MonoBehaviour
 
         _W = uiPanel.GetViewSize().x * 2;
         // The width is fixed at 640, so cardScaleX is 1 and the offsets below keep their values.
-        _W = 640f;
+        _W = iphone5PanelWidth;
         _W2 = _W / 2;
         _H = uiPanel.GetViewSize().x;
         _H2 = _H / 2;

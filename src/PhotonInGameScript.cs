@@ -387,7 +387,7 @@ public class PhotonInGameScript : Photon.MonoBehaviour {
 		photonView.RPC("startNewGame", PhotonTargets.All, 
 		               GameLogicManager.cardDesk, GameLogicManager.GAME_START_COIN, GameLogicManager.ihaleOrderPlayer);
 
-		//odas覺ndaki kullan覺c覺lara baslangıc(ihaleden onceki) masrafi yansitmak icin
+		//odasındaki kullanıcılara baslangıc(ihaleden onceki) masrafi yansitmak icin
 		//bot olanlar icin ayarlamam gerekiyor
 		//bunu master yapiyor
 		
